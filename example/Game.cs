@@ -1,5 +1,4 @@
-// Does the engine's part for the game: builds the Menu and Restaurant scenes in code, as Unity's scene files would,
-// then plays typed input, one step a line, and prints what shows after each step.
+// Does the engine's part: builds the Menu and Restaurant scenes in code and plays typed input, one step a line.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -18,7 +17,6 @@ public static class Game {
 	public static void Load() {
 		Engine.objects.Clear();
 		Engine.quit = false;
-		Engine.mouse = default;
 		Time.timeScale = 1;
 		Engine.levels["Menu"] = Menu;
 		Engine.levels["Restaurant"] = Restaurant;
@@ -80,22 +78,20 @@ public static class Game {
 	}
 
 	static string Shows(GameObject o) {
-		var text = o.GetComponent<tk2dTextMesh>();
-		var bar = o.GetComponent<tk2dUIProgressBar>();
-		var sound = o.GetComponent<AudioSource>();
 		Vector3 p = o.transform.position;
-		if (text != null)
+		if (o.GetComponent<tk2dTextMesh>() is tk2dTextMesh text)
 			return o.name + ": " + text.text;
-		if (bar != null)
+		if (o.GetComponent<tk2dUIProgressBar>() is tk2dUIProgressBar bar)
 			return o.name + ": " + F(bar.Value);
 		if (o.tag == "MenuButton" || o.GetComponent<HUDScaleUp>() != null)
 			return o.name + " scale " + F(o.transform.localScale.x);
 		if (o.GetComponent<PlayerController>() != null || o.GetComponent<IconRotator>() != null)
 			return o.name + " at (" + F(p.x) + ", " + F(p.y) + ", " + F(p.z) + ")";
-		return sound != null && sound.isPlaying ? o.name + " playing" : null;
+		return o.GetComponent<AudioSource>()?.isPlaying == true ? o.name + " playing" : null;
 	}
 
-	static string F(float value) => value.ToString("F2", invariant);
+	// no "-0.00"
+	static string F(float value) => (MathF.Round(value, 2) + 0f).ToString("F2", invariant);
 
 	static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0) {
 		var o = new GameObject(name);
@@ -119,8 +115,8 @@ public static class Game {
 
 	static tk2dTextMesh Text(string name, GameObject parent) => Make(name, parent).AddComponent<tk2dTextMesh>();
 
-	static AudioSource Sound(string name, GameObject parent, float length) {
-		var sound = Make(name, parent).AddComponent<AudioSource>();
+	static AudioSource Sound(string name, float length) {
+		var sound = Make(name).AddComponent<AudioSource>();
 		sound.length = length;
 		return sound;
 	}
@@ -161,8 +157,8 @@ public static class Game {
 		var body = Make("Body", rotateNode);
 		controller.rotateNode = rotateNode.transform;
 		controller.bodyNode = body.transform;
-		controller.leftArm = Make("LeftArm", body, -0.5f, 0.5f, 0).transform;
-		controller.rightArm = Make("RightArm", body, 0.5f, 0.5f, 0).transform;
+		controller.leftArm = Make("LeftArm", body).transform;
+		controller.rightArm = Make("RightArm", body).transform;
 		var tray = Make("Tray", rotateNode, 0, 1, 0.6f);
 		controller.holderObject = tray.transform;
 		controller.objectDetector = Box("Detector", tray, 0, 0, 0, 0.6f, true).AddComponent<ObjectDetector>();
@@ -203,12 +199,12 @@ public static class Game {
 		Box("Kitchen", null, 0, 1, 15, 1, true).AddComponent<WinTrigger>().playerController = controller;
 
 		controller.musicController = Make("Music").AddComponent<MusicController>();
-		controller.musicController.mainRiffs = new[] { Sound("Riff1", null, 3), Sound("Riff2", null, 2) };
-		controller.startSounds = new[] { Sound("Hello", player, 2) };
-		controller.gameWinSound = Sound("Win", player, 2);
-		controller.gameWin2Sound = Sound("Cheer", player, 2);
-		controller.gameLoseSound = Sound("Lose", player, 2);
-		controller.gameLose2Sound = Sound("Boo", player, 2);
-		controller.musicLoop = Sound("Loop", player, 2);
+		controller.musicController.mainRiffs = new[] { Sound("Riff1", 3), Sound("Riff2", 2) };
+		controller.startSounds = new[] { Sound("Hello", 2) };
+		controller.gameWinSound = Sound("Win", 2);
+		controller.gameWin2Sound = Sound("Cheer", 2);
+		controller.gameLoseSound = Sound("Lose", 2);
+		controller.gameLose2Sound = Sound("Boo", 2);
+		controller.musicLoop = Sound("Loop", 2);
 	}
 }

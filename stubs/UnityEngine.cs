@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine: only what the game's scripts call, and the few host calls (class Engine) that the
-// example and the tests use to play frames. It leaves out drawing, sound and rigid-body physics: colliders are
-// axis-aligned boxes, used for triggers, rays and the CharacterController's moves.
+// Stand-in for the Unity engine: what the game's scripts call, and the host calls (class Engine) that the example and
+// the tests use. It leaves out drawing, sound and rigid-body physics: colliders are axis-aligned boxes.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +20,7 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.n + b.n);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.n - b.n);
 		public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.n * f);
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => new Vector3(N.Vector3.Lerp(a.n, b.n, System.Math.Clamp(t, 0, 1)));
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => new Vector3(N.Vector3.Lerp(a.n, b.n, Math.Clamp(t, 0, 1)));
 	}
 
 	public struct Quaternion {
@@ -36,7 +36,7 @@ namespace UnityEngine {
 		public Vector3 eulerAngles {
 			get {
 				float x = q.X, y = q.Y, z = q.Z, w = q.W;
-				return new Vector3(Degrees(System.MathF.Asin(System.Math.Clamp(2 * (w * x - y * z), -1, 1))), Degrees(System.MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))), Degrees(System.MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
+				return new Vector3(Degrees(MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))), Degrees(MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))), Degrees(MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
 			}
 		}
 		static float Degrees(float radians) => (radians / Mathf.Deg2Rad % 360 + 360) % 360;
@@ -44,14 +44,13 @@ namespace UnityEngine {
 
 	public struct Color {
 		public float r, g, b;
-		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
-		public static Color red => new Color(1, 0, 0);
-		public static Color blue => new Color(0, 0, 1);
+		public static Color red => new Color { r = 1 };
+		public static Color blue => new Color { b = 1 };
 	}
 
 	public static class Mathf {
-		public const float Deg2Rad = System.MathF.PI / 180;
-		public static float Sin(float f) => System.MathF.Sin(f);
+		public const float Deg2Rad = MathF.PI / 180;
+		public static float Sin(float f) => MathF.Sin(f);
 	}
 
 	public static class Random {
@@ -75,7 +74,6 @@ namespace UnityEngine {
 
 	public static class Screen {
 		public static bool lockCursor;
-		internal const float width = 800, height = 600;
 	}
 
 	public static class Application {
@@ -114,7 +112,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
-		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 	}
 
 	public class Behaviour : Component {
@@ -127,7 +124,7 @@ namespace UnityEngine {
 			set { bool was = Live; on = value; if (Live != was) Send(value ? "OnEnable" : "OnDisable"); }
 		}
 
-		// as the engine does, a message goes to the script's method of that name, private or not
+		// to the script's method of that name, private or not
 		internal void Send(string message, params object[] args) {
 			var method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			method?.Invoke(this, method.GetParameters().Length == 0 ? null : args);
@@ -142,7 +139,7 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public bool activeSelf { get; private set; } = true;
 		public Transform transform { get; }
-		internal List<Component> components = new List<Component>();
+		internal List<Component> components = new();
 
 		public GameObject(string name) {
 			this.name = name;
@@ -229,7 +226,6 @@ namespace UnityEngine {
 
 	public struct Ray {
 		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
 	}
 
 	public struct RaycastHit {
@@ -244,8 +240,8 @@ namespace UnityEngine {
 				float near = 0, far = distance;
 				for (int i = 0; i < 3; i++) {
 					float t1 = (-half[i] - from[i]) / d[i], t2 = (half[i] - from[i]) / d[i];
-					near = System.Math.Max(near, System.Math.Min(t1, t2));
-					far = System.Math.Min(far, System.Math.Max(t1, t2));
+					near = Math.Max(near, Math.Min(t1, t2));
+					far = Math.Min(far, Math.Max(t1, t2));
 				}
 				if (near <= far) {
 					distance = near;
@@ -259,11 +255,11 @@ namespace UnityEngine {
 	public class Camera : Component {
 		public static Camera main => Engine.All<Camera>().Find(c => c.tag == "MainCamera" && c.gameObject.activeInHierarchy);
 
-		// 60 degrees of vertical field of view
+		// an 800 x 600 screen, 60 degrees of vertical field of view
 		public Ray ScreenPointToRay(Vector3 position) {
-			float f = System.MathF.Tan(System.MathF.PI / 6) / (Screen.height / 2);
-			var through = new Vector3((position.x - Screen.width / 2) * f, (position.y - Screen.height / 2) * f, 1);
-			return new Ray(transform.position, new Vector3(N.Vector3.Normalize((transform.rotation * through).n)));
+			float f = MathF.Tan(MathF.PI / 6) / 300;
+			var through = new Vector3((position.x - 400) * f, (position.y - 300) * f, 1);
+			return new Ray { origin = transform.position, direction = new Vector3(N.Vector3.Normalize((transform.rotation * through).n)) };
 		}
 	}
 
@@ -276,20 +272,20 @@ namespace UnityEngine {
 		public void Stop() { end = 0; }
 	}
 
-	// the host's side: the example and the tests set the input, register levels and prefabs, and play frames
+	// the host's side, for the example and the tests
 	public static class Engine {
-		public static List<GameObject> objects = new List<GameObject>();
-		public static Dictionary<string, System.Action> levels = new Dictionary<string, System.Action>();
-		public static Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
-		public static Dictionary<string, float> axes = new Dictionary<string, float>();
+		public static List<GameObject> objects = new();
+		public static Dictionary<string, Action> levels = new();
+		public static Dictionary<string, Object> prefabs = new();
+		public static Dictionary<string, float> axes = new();
 		public static bool[] held = new bool[3], pressed = new bool[3];
-		public static List<KeyCode> keys = new List<KeyCode>();
+		public static List<KeyCode> keys = new();
 		public static Vector3 mouse;
 		public static bool quit;
 		internal static string level;
-		internal static List<GameObject> doomed = new List<GameObject>();
-		internal static List<(MonoBehaviour script, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static List<GameObject> doomed = new();
+		internal static List<(MonoBehaviour script, string method, float time)> invokes = new();
+		static HashSet<(Collider, Collider)> touching = new();
 
 		internal static List<T> All<T>() => objects.SelectMany(o => o.components.OfType<T>()).ToList();
 
@@ -321,7 +317,6 @@ namespace UnityEngine {
 			if (level != null) {
 				objects.Clear();
 				invokes.Clear();
-				touching.Clear();
 				Application.loadedLevelName = level;
 				level = null;
 				levels[Application.loadedLevelName]();

@@ -21,7 +21,7 @@ public class ObjectDetector : MonoBehaviour
         {
             other.transform.parent = GameObject.Find("World").transform;
             objectsCarrying -= 1;
-            playerController.itemsDropped--;
+            playerController.itemsDropped++;
         }
 
     }
