@@ -26,7 +26,6 @@ namespace UnityEngine {
 	public struct Quaternion {
 		internal N.Quaternion q;
 		internal Quaternion(N.Quaternion q) { this.q = q; }
-		public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
 		internal Quaternion inverse => new Quaternion(N.Quaternion.Inverse(q));
 		public static Quaternion AngleAxis(float angle, Vector3 axis) => new Quaternion(N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis.n), angle * Mathf.Deg2Rad));
 		// b first, then a
@@ -137,7 +136,7 @@ namespace UnityEngine {
 
 	public class GameObject : Object {
 		public string tag = "Untagged";
-		public bool activeSelf { get; private set; } = true;
+		bool activeSelf = true;
 		public Transform transform { get; }
 		internal List<Component> components = new();
 
@@ -176,7 +175,7 @@ namespace UnityEngine {
 	// position is the parent's position plus the parent's rotation applied to localPosition: scale is not carried down
 	public class Transform : Component {
 		public Vector3 localPosition, localScale = new Vector3(1, 1, 1);
-		public Quaternion localRotation = Quaternion.identity;
+		public Quaternion localRotation = new Quaternion(N.Quaternion.Identity);
 		Transform parentNode;
 
 		public Transform parent {
@@ -293,6 +292,7 @@ namespace UnityEngine {
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
 			var scripts = All<MonoBehaviour>().FindAll(script => script.Live);
+			scripts.ForEach(script => script.Send("FixedUpdate"));
 			Triggers();
 			foreach (var script in scripts) {
 				if (!script.Live)

@@ -22,7 +22,7 @@ public class RestaurantTests {
 
 	[Fact]
 	public void TakingTheOrderStacksThreeDishesWhileThePlayerWaits() {
-		var lines = Play.Steps(Start, "40 Vertical=1", "E", "15 Vertical=1", "80");
+		var lines = Play.Steps(Start, "40 Vertical=1", "2 E", "15 Vertical=1", "80");
 		Assert.Contains("TableSign: 3 Items Remaining", lines[1]);
 		Assert.Contains("TableSign: 2 Items Remaining", lines[2]);
 		Assert.Contains("Player at (0.00, 0.69, 4.00); Panic: 0.00; ItemsHeld: 2; TableSign: 1 Items Remaining", lines[3]);

@@ -16,6 +16,10 @@ public class Table : MonoBehaviour {
 	
 	int currentSpawned = 0;
 	
+	// read in Update, for the next physics step
+	bool keyPressed = false;
+	bool keyPressedThisStep = false;
+	
 	// Use this for initialization
 	void Start () {
 		spawnedItems.text = tableItems.Length + " Items Remaining";
@@ -23,7 +27,13 @@ public class Table : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		
+		if(Input.GetKeyDown(KeyCode.E))
+			keyPressed = true;
+	}
+	
+	void FixedUpdate () {
+		keyPressedThisStep = keyPressed;
+		keyPressed = false;
 	}
 	
 	void SetupTable()
@@ -51,7 +61,7 @@ public class Table : MonoBehaviour {
 	{
 		
 		if(!hasBeenActivated){
-			if(Input.GetKeyDown(KeyCode.E))
+			if(keyPressedThisStep)
 			{
 				if(other.transform.tag == "Player")
 				{
