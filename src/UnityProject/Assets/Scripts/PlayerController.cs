@@ -229,7 +229,7 @@ public class PlayerController : MonoBehaviour {
 					
 					if((rotateNode.transform.rotation.eulerAngles.z > 300.0f || rotateNode.transform.rotation.eulerAngles.z < 80.0f))
 					{
-						float fallAmount = Time.deltaTime * fallSpeed * (objectDetector.objectsCarrying * 0.25f) + (movementDelta.y + movementDelta.x) * 0.5f * 0.15f;;
+						float fallAmount = Time.deltaTime * fallSpeed * (objectDetector.objectsCarrying * 0.25f) + (movementDelta.y + movementDelta.x) * 0.5f * 0.15f;
 						rotateNode.Rotate(characterController.transform.forward, -fallAmount * 3.0f);
 						characterController.Move(transform.right * -(fallAmount) * 0.01f);
 					}
